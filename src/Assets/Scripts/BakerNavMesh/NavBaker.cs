@@ -1,0 +1,10 @@
+using Unity.AI.Navigation;
+using UnityEngine;
+
+public class NavBaker : MonoBehaviour
+{
+    public void StartMesh()
+    {
+        GetComponent<NavMeshSurface>().BuildNavMesh();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FoolsNet : MonoBehaviour
+{
+    void OnTriggerEnter(Collider other)
+    {
+        Destroy(other.transform.parent.gameObject);
+    }
+}
