@@ -18,7 +18,6 @@ public class ColliderSalle : MonoBehaviour
         {
             if(!_estSupp)
             {
-                _item.SavePlayer();
                 if(_estFinNiv)
                 {
                     _item._niv1 = true;
@@ -27,6 +26,7 @@ public class ColliderSalle : MonoBehaviour
                 {
                     _item._niv2 = true;
                 }
+                _item.SavePlayer();
                 Invoke("ChangerScene", 0.2f);
             }
             else

@@ -81,6 +81,7 @@ public class MouvementJoueur : MonoBehaviour
             velocite.y = -2;
         }
 
+        x = z = 0f;
         if(!monUI.activeInHierarchy)
         {
             x = _move.x;

@@ -1,0 +1,6 @@
+public enum TypePiste
+{
+    Hub,
+    Arene,
+    Float
+}
