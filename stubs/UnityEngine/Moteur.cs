@@ -263,7 +263,7 @@ namespace UnityEngine
     {
         private static bool EstSerialise(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized)
+            if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)))
             {
                 return false;
             }
