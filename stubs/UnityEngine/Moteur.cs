@@ -134,13 +134,7 @@ namespace UnityEngine
             Input.DebutImage();
             if (SceneACharger != null)
             {
-                foreach (GameObject go in Objets.ToArray())
-                {
-                    if (go.transform.parent is null && !go._persistant)
-                    {
-                        Aneantir(go);
-                    }
-                }
+                DetruireRacines(true);
                 Scene = SceneACharger;
                 SceneACharger = null;
                 SceneManager.Charger();
@@ -239,15 +233,20 @@ namespace UnityEngine
             c._detruit = true;
         }
 
-        internal static void Vider()
+        private static void DetruireRacines(bool garderPersistants)
         {
             foreach (GameObject go in Objets.ToArray())
             {
-                if (go.transform.parent is null)
+                if (go.transform.parent is null && !(garderPersistants && go._persistant))
                 {
                     Aneantir(go);
                 }
             }
+        }
+
+        internal static void Vider()
+        {
+            DetruireRacines(false);
             Coroutines.Clear();
             Invocations.Clear();
             ADetruire.Clear();

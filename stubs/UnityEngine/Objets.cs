@@ -116,16 +116,16 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c._go = this;
             _composants.Add(c);
-            if (c is MonoBehaviour mb)
-            {
-                Moteur.Comportements.Add(mb);
-            }
             if (eveiller)
             {
                 Serialisation.Remplir(c);
-                if (c is MonoBehaviour m && activeInHierarchy)
+            }
+            if (c is MonoBehaviour mb)
+            {
+                Moteur.Comportements.Add(mb);
+                if (eveiller && activeInHierarchy)
                 {
-                    Moteur.Eveiller(m);
+                    Moteur.Eveiller(mb);
                 }
             }
             return c;
