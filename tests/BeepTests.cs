@@ -71,6 +71,10 @@ public class BeepTests : Monde
         Pas();
         Assert.False(ami._anim.GetBool("Walk") || ami._anim.GetBool("Stance"));
         Assert.True(Oeil(ami).g > 0.9f && Oeil(ami).r == 0);
+        ami._pos = proie._pos = null;
+        proie._die.AddListener(tournes.Add);
+        Pas();
+        Assert.Equal(new[] { ami.gameObject, ami.gameObject, proie.gameObject, ami.gameObject }, tournes);
     }
 
     [Fact]
@@ -89,6 +93,8 @@ public class BeepTests : Monde
         e.InfligerDegat(5);
         Assert.True(e._anim.GetBool("NO"));
         Assert.Equal(30, e._vieActuel);
+        e._pos = null;
+        Pas();
     }
 
     [Fact]
@@ -110,6 +116,15 @@ public class BeepTests : Monde
         Assert.Equal(Color.white, Oeil(e));
         Assert.False(e._main._box[0].isTrigger);
         Assert.True(e == null && e._main == null);
+    }
+
+    [Fact]
+    public void Corpse_is_removed_at_the_default_fade_speed()
+    {
+        EnnemieEtatManager e = Beep(_beep, Vector3.zero, _cible, b => b.mort);
+        e._vitesseFade = 0.01f;
+        Secondes(180);
+        Assert.True(e == null);
     }
 
     [Fact]

@@ -159,6 +159,27 @@ public class DiversTests : Monde
         float[] vues = Enumerable.Range(0, 200).Select(n => { Pas(); return lumiere.intensity; }).ToArray();
         Assert.InRange(vues.Min(), 1.8f, 2.5f);
         Assert.InRange(vues.Max(), 3, 4.2f);
+        i._active = false;
+        Pas();
+        float arret = lumiere.intensity;
+        i._active = true;
+        Secondes(0.1f);
+        Assert.NotEqual(arret, lumiere.intensity);
+    }
+
+    [Fact]
+    public void FlickeringLight_on_and_off()
+    {
+        Light lumiere = Poser<Light>();
+        Intensite i = lumiere.gameObject.AddComponent<Intensite>();
+        i._active = i._onOff = true;
+        i._vitesseFade = 10;
+        i._minimume = i._maximum = 4;
+        i._intervale = 1;
+        Secondes(0.3f);
+        Assert.InRange(lumiere.intensity, 1, 1.3f);
+        Secondes(1.3f);
+        Assert.InRange(lumiere.intensity, -0.3f, 0);
     }
 
     [Fact]
@@ -227,6 +248,12 @@ public class DiversTests : Monde
         Assert.Equal(1, lumiere.intensity);
         Secondes(1);
         Assert.True(lumiere.intensity < 1);
+        o._active = false;
+        Pas();
+        float arret = lumiere.intensity;
+        o._active = true;
+        Secondes(1.2f);
+        Assert.NotEqual(arret, lumiere.intensity);
     }
 }
 

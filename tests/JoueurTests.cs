@@ -174,6 +174,7 @@ public class JoueurTests : Monde
     {
         FonctionArme feu = _magie._weapon[0].GetComponent<FonctionArme>();
         feu.bullet.AddComponent<Suivi>();
+        Construction.Regler(feu, "bulletsLeft", 1);
         EnnemieEtatManager e = Hostile(6);
         Appuyer("<Keyboard>/e");
         Vector3 visee = new Vector3(0, 1.8f, Partie(e, "Tete").bounds.min.z) - feu.attackPoint.position;
@@ -228,6 +229,7 @@ public class JoueurTests : Monde
         Assert.Same(_cam, caisse.transform.parent);
         Assert.NotNull(caisse.GetComponent<CollisionEnnemie>());
         Assert.Equal(main._grab, main._son.oneShots[0]);
+        Assert.Single(GestAudio.instance.tBeepLists.FindAll(s => s == main._son));
         Pas(5);
         InputSystem.Release("<Mouse>/rightButton");
         Assert.Null(caisse.transform.parent);
@@ -238,6 +240,11 @@ public class JoueurTests : Monde
         EnnemieEtatManager e = Hostile(5);
         caisse.SendMessage("OnCollisionEnter", new Collision(Partie(e, "Torse")));
         Assert.Equal(30 - rb.velocity.magnitude, e._vieActuel, 3);
+        Appuyer("<Mouse>/rightButton");
+        caisse.transform.position = new Vector3(0, 1.8f, 9);
+        Secondes(1.1f);
+        InputSystem.Press("<Mouse>/rightButton");
+        Assert.Null(caisse.transform.parent);
     }
 
     [Fact]

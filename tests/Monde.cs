@@ -1,5 +1,5 @@
-// The shared fixture: each test starts from an empty scene, with no save, and the Beep prefab, player
-// and arena come from the example's scene builder (Construction).
+// The shared fixture: each test starts from an empty scene, with no save, and ends with no exception logged;
+// the Beep prefab, player and arena come from the example's scene builder (Construction).
 using System.Collections.Generic;
 using System.IO;
 using UnityEditor;
@@ -8,10 +8,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class Monde
+public abstract class Monde : System.IDisposable
 {
+    private readonly StringWriter _erreurs = new StringWriter();
+
     protected Monde()
     {
+        System.Console.SetError(_erreurs);
         EditorApplication.NewScene();
         Random.InitState(7);
         Suivi.Clones.Clear();
@@ -19,6 +22,11 @@ public abstract class Monde
         {
             File.Delete(f);
         }
+    }
+
+    public void Dispose()
+    {
+        Assert.Equal("", _erreurs.ToString());
     }
 
     protected static void Pas(int images = 1)

@@ -180,11 +180,11 @@ public class SalleTests : Monde
         Assert.True(spectateur.CheckEtat() == spectateur.flee && spectateur._pos == _joueur.transform);
         Assert.Equal(new[] { "3", "2", "4" }, new[] { hub._text.text, hub._textSet1.text, hub._textSet2.text });
         Assert.True(_item._armes[1].activeSelf && !_item._armes[2].activeSelf);
+        EnnemieEtatManager corps = Suivi.Clones[1].GetComponent<EnnemieEtatManager>();
+        Assert.Same(corps.mort, corps.CheckEtat());
         Secondes(1);
         Assert.Equal(4, Suivi.Clones.Count);
         Assert.All(Suivi.Clones.Skip(1), c => Assert.Equal(hub._spawn.position, c.transform.position));
-        EnnemieEtatManager corps = Suivi.Clones[1].GetComponent<EnnemieEtatManager>();
-        Assert.Same(corps.mort, corps.CheckEtat());
         Assert.True(hub._anim.GetBool("Door") && !hub._anim2.GetBool("Door"));
         Assert.Equal(new[] { hub._intro }, hub.GetComponent<AudioSource>().oneShots);
         Assert.True(Volume(TypePiste.Hub) > 0.6f && Volume(TypePiste.Arene) == 0);
@@ -196,6 +196,19 @@ public class SalleTests : Monde
         GestionHub hub = Hub(4, true);
         Assert.True(hub._anim2.GetBool("Door"));
         Assert.Equal(new[] { hub._fin }, hub.GetComponent<AudioSource>().oneShots);
+    }
+
+    [Fact]
+    public void Hub_without_an_item_still_plays_the_hub_music()
+    {
+        GameObject go = Construction.Objet("Hub");
+        go.SetActive(false);
+        GestionHub hub = go.AddComponent<GestionHub>();
+        hub._text = go.AddComponent<TextMeshProUGUI>();
+        hub._intro = Construction.Clip("Intro");
+        go.SetActive(true);
+        Secondes(1);
+        Assert.True(Volume(TypePiste.Hub) > 0.6f);
     }
 
     [Fact]

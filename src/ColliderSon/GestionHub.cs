@@ -55,7 +55,7 @@ public class GestionHub : MonoBehaviour
             
         }
 
-        if(_text != null)
+        if(_text != null && _item != null)
         {
             _text.text = _item._nbTuer.ToString();
         }
@@ -85,7 +85,7 @@ public class GestionHub : MonoBehaviour
                 }
         }  
 
-        if(_intro != null && _item._nbTuer < _item._set2)
+        if(_intro != null && _item != null && _item._nbTuer < _item._set2)
         {
             _source.PlayOneShot(_intro);
         }

@@ -179,6 +179,31 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Color c && this == c;
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
+        public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
+        public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
+    }
+
+    public struct Vector4
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Vector4(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+
+        public static Vector4 MoveTowards(Vector4 current, Vector4 target, float maxDistanceDelta)
+        {
+            N.Vector4 d = new N.Vector4(target.x - current.x, target.y - current.y, target.z - current.z, target.w - current.w);
+            float m = d.Length();
+            return m <= maxDistanceDelta || m == 0 ? target : new Vector4(current.x + d.X / m * maxDistanceDelta, current.y + d.Y / m * maxDistanceDelta, current.z + d.Z / m * maxDistanceDelta, current.w + d.W / m * maxDistanceDelta);
+        }
     }
 
     public static class Mathf

@@ -78,6 +78,11 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.InputSystem
 {
+    public enum InputActionType
+    {
+        Value
+    }
+
     public class InputAction
     {
         private readonly string _chemin;
@@ -86,7 +91,7 @@ namespace UnityEngine.InputSystem
         public event Action<CallbackContext> performed;
         public event Action<CallbackContext> canceled;
 
-        public InputAction(string name = null, string binding = null)
+        public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
         {
             _chemin = binding;
             InputSystem.Actions.Add(this);

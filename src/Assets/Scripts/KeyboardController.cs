@@ -12,12 +12,12 @@ public class KeyboardController
     public class ActionsJoueur
     {
         public InputAction Mouvement { get; } = new InputAction("Mouvement");
-        public InputAction MouseMouvement { get; } = new InputAction("MouseMouvement", "<Mouse>/delta");
-        public InputAction Pause { get; } = new InputAction("Pause", "<Keyboard>/escape");
-        public InputAction RightMouseButton { get; } = new InputAction("RightMouseButton", "<Mouse>/rightButton");
-        public InputAction LeftMouseButton { get; } = new InputAction("LeftMouseButton", "<Mouse>/leftButton");
-        public InputAction E { get; } = new InputAction("E", "<Keyboard>/e");
-        public InputAction Q { get; } = new InputAction("Q", "<Keyboard>/q");
+        public InputAction MouseMouvement { get; } = new InputAction("MouseMouvement", binding: "<Mouse>/delta");
+        public InputAction Pause { get; } = new InputAction("Pause", binding: "<Keyboard>/escape");
+        public InputAction RightMouseButton { get; } = new InputAction("RightMouseButton", binding: "<Mouse>/rightButton");
+        public InputAction LeftMouseButton { get; } = new InputAction("LeftMouseButton", binding: "<Mouse>/leftButton");
+        public InputAction E { get; } = new InputAction("E", binding: "<Keyboard>/e");
+        public InputAction Q { get; } = new InputAction("Q", binding: "<Keyboard>/q");
 
         public ActionsJoueur()
         {

@@ -11,13 +11,13 @@ public class XboxController
 
     public class ActionsJoueur
     {
-        public InputAction Mouvement { get; } = new InputAction("Mouvement", "<Gamepad>/leftStick");
-        public InputAction Camera { get; } = new InputAction("Camera", "<Gamepad>/rightStick");
-        public InputAction Pause { get; } = new InputAction("Pause", "<Gamepad>/start");
-        public InputAction RightTrigger { get; } = new InputAction("RightTrigger", "<Gamepad>/rightTrigger");
-        public InputAction LeftTrigger { get; } = new InputAction("LeftTrigger", "<Gamepad>/leftTrigger");
-        public InputAction RightBumper { get; } = new InputAction("RightBumper", "<Gamepad>/rightShoulder");
-        public InputAction LeftBumper { get; } = new InputAction("LeftBumper", "<Gamepad>/leftShoulder");
+        public InputAction Mouvement { get; } = new InputAction("Mouvement", binding: "<Gamepad>/leftStick");
+        public InputAction Camera { get; } = new InputAction("Camera", binding: "<Gamepad>/rightStick");
+        public InputAction Pause { get; } = new InputAction("Pause", binding: "<Gamepad>/start");
+        public InputAction RightTrigger { get; } = new InputAction("RightTrigger", binding: "<Gamepad>/rightTrigger");
+        public InputAction LeftTrigger { get; } = new InputAction("LeftTrigger", binding: "<Gamepad>/leftTrigger");
+        public InputAction RightBumper { get; } = new InputAction("RightBumper", binding: "<Gamepad>/rightShoulder");
+        public InputAction LeftBumper { get; } = new InputAction("LeftBumper", binding: "<Gamepad>/leftShoulder");
 
         public void Enable()
         {

@@ -25,7 +25,7 @@ public class EnnemieEtatFlee : EnnemieEtatBase
 
     public override void UpdateE(EnnemieEtatManager ennemie)
     {
-        Vector3 direction = ennemie._pos.position - ennemie.transform.position;
+        Vector3 direction = ennemie._pos != null ? ennemie._pos.position - ennemie.transform.position : ennemie.transform.forward;
         direction.y = 0;
 
         Quaternion rotation = Quaternion.LookRotation(direction);
@@ -59,7 +59,7 @@ public class EnnemieEtatFlee : EnnemieEtatBase
 
         if(ennemie._pos == null)
         {
-            ennemie._anim.SetLookAtPosition(ennemie._pos.position);
+            ennemie._anim.SetLookAtWeight(0, 0, 0, 0, 0);
         }
         else if(ennemie._pos.name == "Sphere") //c'est un leurre
         {

@@ -12,7 +12,8 @@ public class EnnemieEtatFriendly : EnnemieEtatBase
             ennemie._agent = ennemie.gameObject.AddComponent<NavMeshAgent>();
         }
         
-        ennemie.StopCoroutine(ennemie._co);
+        if(ennemie._co != null)
+            ennemie.StopCoroutine(ennemie._co);
         ennemie._event.Invoke(ennemie.gameObject);
         
         
@@ -24,7 +25,7 @@ public class EnnemieEtatFriendly : EnnemieEtatBase
             direction = ennemie._pos.position - ennemie.transform.position;
             else
             {
-                ennemie._dieFoReal.Invoke(ennemie._pos.gameObject);
+                ennemie._dieFoReal.Invoke(null);
                 direction = ennemie.transform.position;
                 ennemie._die.Invoke(ennemie.gameObject);
             }
@@ -97,7 +98,7 @@ public class EnnemieEtatFriendly : EnnemieEtatBase
         }
         
 
-        if(ennemie._pos.gameObject.transform != null && ennemie._pos.gameObject.GetComponent<EnnemieEtatManager>() != null) //ennemie
+        if(ennemie._pos != null && ennemie._pos.gameObject.GetComponent<EnnemieEtatManager>() != null) //ennemie
         {
             
             EnnemieEtatManager ennemieEtat = ennemie._pos.gameObject.GetComponent<EnnemieEtatManager>();

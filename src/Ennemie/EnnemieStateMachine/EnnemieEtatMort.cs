@@ -46,10 +46,10 @@ public class EnnemieEtatMort : EnnemieEtatBase
             foreach (GameObject yeux in ennemie._yeux)
             {
                 yeux.GetComponent<MeshRenderer>().material.SetColor("_EmissionColor",
-                Color.Lerp(ennemie._vieuxMat.GetColor("_EmissionColor"), blanc.GetColor("_EmissionColor"), tempsEcouler));
+                Vector4.MoveTowards(ennemie._vieuxMat.GetColor("_EmissionColor"), blanc.GetColor("_EmissionColor"), tempsEcouler));
             }
 
-            ennemie._vieuxMat.SetColor("_EmissionColor", Color.Lerp(ennemie._vieuxMat.GetColor("_EmissionColor"), blanc.GetColor("_EmissionColor"), tempsEcouler));
+            ennemie._vieuxMat.SetColor("_EmissionColor", Vector4.MoveTowards(ennemie._vieuxMat.GetColor("_EmissionColor"), blanc.GetColor("_EmissionColor"), tempsEcouler));
         }
         else
         {

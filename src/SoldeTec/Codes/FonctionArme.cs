@@ -144,6 +144,7 @@ public class FonctionArme : MonoBehaviour
             StopCoroutine(_growth);
         }
         _growth = null;
+        bulletsLeft = magazineSize;
         readyToShoot = true;
     }
 }

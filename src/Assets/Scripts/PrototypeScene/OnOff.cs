@@ -45,9 +45,10 @@ public class OnOff : MonoBehaviour
         {
             _coroutine = StartCoroutine(Vascillement());
         }
-        else if (!_active)
+        else if (!_active && _coroutine != null)
         {
             StopCoroutine(_coroutine);
+            _coroutine = null;
         }
     }
     private System.Collections.IEnumerator Vascillement()

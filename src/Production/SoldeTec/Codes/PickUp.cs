@@ -34,13 +34,9 @@ public class PickUp : MonoBehaviour
     {
         _gamepad  = new XboxController();
         _gamepad.Enable();
-        _gamepad.PlayerControls.RightTrigger.performed += TelekHandler;
-        _gamepad.PlayerControls.RightTrigger.canceled += ThrowHandler;
 
         _keyboard = new KeyboardController();
         _keyboard.Enable();
-        _keyboard.PlayerControls.RightMouseButton.performed += TelekHandler;
-        _keyboard.PlayerControls.RightMouseButton.canceled += ThrowHandler;
     }
     private void TelekHandler(InputAction.CallbackContext ctx)
     {
@@ -176,6 +172,10 @@ public class PickUp : MonoBehaviour
         Ray ray = new Ray(Camera.main.transform.position, Camera.main.transform.forward);
 
         RaycastHit hit;
+        if (!_aUnItem)
+        {
+            _gm = null;
+        }
 
         if (Physics.Raycast(ray, out hit, distance, _layerABloquer))
         {

@@ -23,7 +23,7 @@ public class EnnemieEtatAttaque : EnnemieEtatBase
         }
         else
         {
-            ennemie._dieFoReal.Invoke(ennemie._pos.gameObject);
+            ennemie._dieFoReal.Invoke(null);
             dir = ennemie.transform.position;
             ennemie._die.Invoke(ennemie.gameObject);
         }
@@ -58,7 +58,7 @@ public class EnnemieEtatAttaque : EnnemieEtatBase
             ennemie.transform.rotation = Quaternion.Slerp(ennemie.transform.rotation, qlook, Time.deltaTime * 2);
         }
 
-        if (ennemie._pos.gameObject.GetComponent<EnnemieEtatManager>() != null)
+        if (ennemie._pos != null && ennemie._pos.gameObject.GetComponent<EnnemieEtatManager>() != null)
         {
             EnnemieEtatManager ennemie1 = ennemie._pos.gameObject.GetComponent<EnnemieEtatManager>();
             if (ennemie1.CheckEtat() == ennemie1.friend && ennemie1._vieActuel <= 0)

@@ -45,13 +45,14 @@ public class Intensite : MonoBehaviour
         else if (!_active && _coroutine != null)
         {
             StopCoroutine(_coroutine);
+            _coroutine = null;
         }
     }
     private System.Collections.IEnumerator Vascillement()
     {
         while (_active)
         {
-            if (!_upAndDown)
+            if (!_upAndDown && !_onOff)
             {
                 rand = Random.Range(_minimume, _maximum);
             }
