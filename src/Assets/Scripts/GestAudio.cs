@@ -117,14 +117,14 @@ public class GestAudio : MonoBehaviour
             }
         }
     }
-    public void EnnemieSpawn(AudioSource Beep)
+    public void EnnemieSpawn(AudioSource source)
     {
-        _tBeepLists.Add(Beep);
-        Beep.volume = _volumeGlobal;
+        _tBeepLists.Add(source);
+        source.volume = _volumeGlobal;
     }
-    public void EnnemieDespawn(AudioSource Beep)
+    public void EnnemieDespawn(AudioSource source)
     {
-        _tBeepLists.Remove(Beep);
+        _tBeepLists.Remove(source);
     }
     public void ChangerEtatLecturePiste(TypePiste type, bool estActif)
     {

@@ -119,7 +119,7 @@ public class GestionSalle : MonoBehaviour
         _ennemieState._dieFoReal = _ennemieDieReal;
         instance.transform.parent = _parent;
     }
-    public IEnumerator GererSon(bool instance,List<Transform> list, bool instancy)
+    public IEnumerator GererSon(bool instancierListe,List<Transform> list, bool lancerSpawn)
     {
         //on joue la musique pour la porte
         _source.PlayOneShot(_clip[_etapeRendu]);
@@ -127,14 +127,14 @@ public class GestionSalle : MonoBehaviour
         //on set le trigger pour ouvrir la porte
         _open[_etapeRendu].SetTrigger("Door");
         _source.PlayOneShot(_sonPorte);
-        if (instance)
+        if (instancierListe)
         {
             foreach (var item in list)
             {
                 InstancierEnnemie(item.position);
             }
         }
-        if (instancy)
+        if (lancerSpawn)
         {
             //on instantie les beeps
             _coSpawn = StartCoroutine(GererInstanc(2, list));
@@ -224,26 +224,26 @@ public class GestionSalle : MonoBehaviour
             _posF.Add(ennemie);
         }
 
-        EnnemieEtatManager _basePos = ennemie.GetComponent<EnnemieEtatManager>();
+        EnnemieEtatManager _ennemieState = ennemie.GetComponent<EnnemieEtatManager>();
         int rand = Random.Range(0, _posE.Count);
         if (_posE.Count != 0)
         {
-            _basePos._pos = _posE[rand].transform;
+            _ennemieState._pos = _posE[rand].transform;
         }
         else
         {
-            _basePos._pos = ennemie.transform;
+            _ennemieState._pos = ennemie.transform;
         }
         // on regarde si la cible s'est fait tuée et si ile ont toujours des ennemie
         foreach (GameObject item in _posE.ToArray())
         {
             if (item != ennemie)
             {
-                float randBase = Vector3.Distance(item.transform.position, ennemie.transform.position);
-                float randChange = Vector3.Distance(_basePos._pos.position, ennemie.transform.position);
-                if (randBase <= randChange)
+                float distanceItem = Vector3.Distance(item.transform.position, ennemie.transform.position);
+                float distanceCible = Vector3.Distance(_ennemieState._pos.position, ennemie.transform.position);
+                if (distanceItem <= distanceCible)
                 {
-                    _basePos._pos = item.transform;
+                    _ennemieState._pos = item.transform;
                 }
             }
         }
@@ -298,8 +298,8 @@ public class GestionSalle : MonoBehaviour
     }
     private void CibleEnnemie(GameObject ennemie)
     {
-        EnnemieEtatManager _basePos = ennemie.GetComponent<EnnemieEtatManager>();
-        _basePos._pos = _joueur.transform;
+        EnnemieEtatManager _ennemieState = ennemie.GetComponent<EnnemieEtatManager>();
+        _ennemieState._pos = _joueur.transform;
         // on regarde si la cible s'est fait tuée et si ile ont toujours des ennemie
         foreach (GameObject item in _posF.ToArray())
         {
@@ -307,11 +307,11 @@ public class GestionSalle : MonoBehaviour
             {
                 if (item.GetComponent<EnnemieEtatManager>() && item.GetComponent<EnnemieEtatManager>()._vieActuel > 0)
                 {
-                    float randBase = Vector3.Distance(item.transform.position, ennemie.transform.position);
-                    float randChange = Vector3.Distance(_basePos._pos.position, ennemie.transform.position);
-                    if (randBase <= randChange)
+                    float distanceItem = Vector3.Distance(item.transform.position, ennemie.transform.position);
+                    float distanceCible = Vector3.Distance(_ennemieState._pos.position, ennemie.transform.position);
+                    if (distanceItem <= distanceCible)
                     {
-                        _basePos._pos = item.transform;
+                        _ennemieState._pos = item.transform;
                     }
                 }
                 else if (item != _joueur)

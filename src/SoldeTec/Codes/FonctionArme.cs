@@ -63,7 +63,7 @@ public class FonctionArme : MonoBehaviour
         
     }
 
-    private void InputManager(InputAction.CallbackContext tcx)
+    private void InputManager(InputAction.CallbackContext ctx)
     {
         MyInput();
     }

@@ -12,10 +12,10 @@ public class GestionScene : MonoBehaviour
     {
         StartCoroutine(Delai(scene));
     }
-    private IEnumerator Delai(string oui)
+    private IEnumerator Delai(string scene)
     {
         yield return new WaitForSeconds(7);
-        SceneManager.LoadScene(oui);
+        SceneManager.LoadScene(scene);
     }
 
     public void Quitter()
