@@ -14,8 +14,8 @@ public class GestionSalle : MonoBehaviour
     public List<Transform> _pos1;
     public List<Transform> _pos2;
     public List<Transform> _posCher;
-    private List<GameObject> _posE;
-    private List<GameObject> _posF;
+    private List<GameObject> _ennemies;
+    private List<GameObject> _amis;
 
     [Header("le parent des ennemie")]
     public Transform _parent;
@@ -73,9 +73,9 @@ public class GestionSalle : MonoBehaviour
         _scene = GetComponent<GestionScene>();
         _item.LoadPlayer();
         _item.ActiverLesArmes();
-        _posE = new List<GameObject>();
-        _posF = new List<GameObject>();
-        _posF.Add(_joueur);
+        _ennemies = new List<GameObject>();
+        _amis = new List<GameObject>();
+        _amis.Add(_joueur);
         if (_item._nbTuer >= _item._set1)
         {
             _aActiver1 = true;
@@ -110,7 +110,7 @@ public class GestionSalle : MonoBehaviour
         EnnemieEtatManager _ennemieState = instance.GetComponent<EnnemieEtatManager>();
         _ennemieState.ChangerEtat(_ennemieState.attaque);
         _ennemieState._pos = _joueur.transform;
-        _posE.Add(instance);
+        _ennemies.Add(instance);
         _ennemieEvent.AddListener(ChangerCible);
         _ennemieState._event = _ennemieEvent;
         _ennemieDie.AddListener(CibleEnnemie);
@@ -147,7 +147,7 @@ public class GestionSalle : MonoBehaviour
         {
             int rand = Random.Range(0, list.Count);
             yield return new WaitForSeconds(delai);
-            if (_posE.Count <= list.Count) 
+            if (_ennemies.Count <= list.Count) 
             {
                 InstancierEnnemie(list[rand].position);
             }      
@@ -180,7 +180,7 @@ public class GestionSalle : MonoBehaviour
     }
     private void Update()
     {
-        if (_posE.Count != 0)
+        if (_ennemies.Count != 0)
         {
             _tempRestant -= Time.deltaTime;
         }
@@ -193,7 +193,7 @@ public class GestionSalle : MonoBehaviour
                 _changeNum = true;
                 _etapeRendu++;
             }
-            if (_posE.Count <= 0)
+            if (_ennemies.Count <= 0)
             {
                 //on replay la musique et relance le temps pour les prochain beep
                 _coSon = StartCoroutine(GererSon(false, _pos1, false));
@@ -218,24 +218,24 @@ public class GestionSalle : MonoBehaviour
     }
     private void ChangerCible(GameObject ennemie)
     {
-        _posE.Remove(ennemie);
-        if (!_posF.Contains(ennemie))
+        _ennemies.Remove(ennemie);
+        if (!_amis.Contains(ennemie))
         {
-            _posF.Add(ennemie);
+            _amis.Add(ennemie);
         }
 
         EnnemieEtatManager _ennemieState = ennemie.GetComponent<EnnemieEtatManager>();
-        int rand = Random.Range(0, _posE.Count);
-        if (_posE.Count != 0)
+        int rand = Random.Range(0, _ennemies.Count);
+        if (_ennemies.Count != 0)
         {
-            _ennemieState._pos = _posE[rand].transform;
+            _ennemieState._pos = _ennemies[rand].transform;
         }
         else
         {
             _ennemieState._pos = ennemie.transform;
         }
         // on regarde si la cible s'est fait tuée et si ile ont toujours des ennemie
-        foreach (GameObject item in _posE.ToArray())
+        foreach (GameObject item in _ennemies.ToArray())
         {
             if (item != ennemie)
             {
@@ -250,9 +250,9 @@ public class GestionSalle : MonoBehaviour
     }
     private void Supression(GameObject mort)
     {
-        if (_posE.Contains(mort))
+        if (_ennemies.Contains(mort))
         {
-            _posE.Remove(mort);
+            _ennemies.Remove(mort);
             _item._nbTuer++;
             if (_item._nbTuer >= _item._set1 && !_aActiver1)
             {
@@ -272,9 +272,9 @@ public class GestionSalle : MonoBehaviour
             }
             
         }
-        else if (_posF.Contains(mort))
+        else if (_amis.Contains(mort))
         {
-            _posF.Remove(mort);
+            _amis.Remove(mort);
             _item._nbTuer++;
             if (_item._nbTuer >= _item._set1 && !_aActiver1)
             {
@@ -301,7 +301,7 @@ public class GestionSalle : MonoBehaviour
         EnnemieEtatManager _ennemieState = ennemie.GetComponent<EnnemieEtatManager>();
         _ennemieState._pos = _joueur.transform;
         // on regarde si la cible s'est fait tuée et si ile ont toujours des ennemie
-        foreach (GameObject item in _posF.ToArray())
+        foreach (GameObject item in _amis.ToArray())
         {
             if (item != ennemie)
             {
@@ -316,7 +316,7 @@ public class GestionSalle : MonoBehaviour
                 }
                 else if (item != _joueur)
                 {
-                    _posF.Remove(item);
+                    _amis.Remove(item);
                 }
             }
         }

@@ -8,7 +8,7 @@ public class MouvementCamera : MonoBehaviour
     private KeyboardController _keyboard;
     public Transform _corpJoueur;
     private float xRotation;
-    private Vector2 _pos;
+    private Vector2 _look;
     void Start()
     {
         InitiateControl();    
@@ -17,19 +17,19 @@ public class MouvementCamera : MonoBehaviour
     {
         _gamepad = new XboxController();
         _gamepad.PlayerControls.Enable();
-        _gamepad.PlayerControls.Camera.performed += ctx => _pos = ctx.ReadValue<Vector2>();
-        _gamepad.PlayerControls.Camera.canceled += ctx => _pos = Vector2.zero;
+        _gamepad.PlayerControls.Camera.performed += ctx => _look = ctx.ReadValue<Vector2>();
+        _gamepad.PlayerControls.Camera.canceled += ctx => _look = Vector2.zero;
 
         _keyboard = new KeyboardController();
         _keyboard.PlayerControls.Enable();
-        _keyboard.PlayerControls.MouseMouvement.performed += ctx => _pos = ctx.ReadValue<Vector2>();
-        _keyboard.PlayerControls.MouseMouvement.canceled += ctx => _pos = Vector2.zero;
+        _keyboard.PlayerControls.MouseMouvement.performed += ctx => _look = ctx.ReadValue<Vector2>();
+        _keyboard.PlayerControls.MouseMouvement.canceled += ctx => _look = Vector2.zero;
     }
 
     void Update()
     {
-        float xInput = _pos.x * sensibiliteSouris * Time.deltaTime;
-        float yInput = _pos.y * sensibiliteSouris * Time.deltaTime;
+        float xInput = _look.x * sensibiliteSouris * Time.deltaTime;
+        float yInput = _look.y * sensibiliteSouris * Time.deltaTime;
 
         xRotation -= yInput;
         xRotation = Mathf.Clamp(xRotation, -80f, 69f);

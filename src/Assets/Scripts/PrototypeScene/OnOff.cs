@@ -12,7 +12,7 @@ public class OnOff : MonoBehaviour
     public bool _active;
     private Light2D _lumiere;
     private Coroutine _coroutine;
-    private bool _compteur;
+    private bool _monte;
     public bool _pasIntervale;
     private bool _aEteChanger;
     private PolygonCollider2D _col;
@@ -28,14 +28,14 @@ public class OnOff : MonoBehaviour
         _estPolygone = _col.isActiveAndEnabled;
         if (_active)
         {
-            _compteur = true;
+            _monte = true;
             _lumiere.intensity = 0;
             _aEteChanger = _active;
         }
         else
         {
             _lumiere.intensity = 1;
-            _compteur = false;
+            _monte = false;
         }
     }
 
@@ -55,7 +55,7 @@ public class OnOff : MonoBehaviour
     {
         while (_active)
         {
-            if (_compteur)
+            if (_monte)
             {
                 while (1 >= _lumiere.intensity)
                 {
@@ -144,7 +144,7 @@ public class OnOff : MonoBehaviour
             {
                 yield return new WaitForFixedUpdate();
             }
-            _compteur = !_compteur;
+            _monte = !_monte;
         }
 
     }

@@ -14,7 +14,7 @@ public class PickUp : MonoBehaviour
     public bool _aUnItem;
     public GameObject _cam;
     private GameObject _gm;
-    private CollisionEnnemie _co;
+    private CollisionEnnemie _collision;
     private Coroutine _coroutine;
     public float _shootForce = 5f;
     public float timeBewteenShooting;
@@ -92,7 +92,7 @@ public class PickUp : MonoBehaviour
                 _gm.transform.GetComponent<Rigidbody>().isKinematic = true;
                 _gm.transform.GetComponent<Rigidbody>().useGravity = false;
                 _gm.transform.parent = _cam.transform;
-                _co = _gm.AddComponent<CollisionEnnemie>();
+                _collision = _gm.AddComponent<CollisionEnnemie>();
 
                 if (_coroutine == null)
                 {

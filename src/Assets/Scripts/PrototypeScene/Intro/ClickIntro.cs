@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ClickIntro : MonoBehaviour
 {
-    private Vector3 _posCam;
+    private Vector3 _posSouris;
     private int _layer;
     void Start()
     {
@@ -14,9 +14,9 @@ public class ClickIntro : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            _posCam = Input.mousePosition;
+            _posSouris = Input.mousePosition;
             RaycastHit _cube;
-            if(Physics.Raycast(Camera.main.ScreenPointToRay(_posCam),out _cube,1000, _layer))
+            if(Physics.Raycast(Camera.main.ScreenPointToRay(_posSouris),out _cube,1000, _layer))
             {
                 Debug.Log(_cube.transform.gameObject);
                 

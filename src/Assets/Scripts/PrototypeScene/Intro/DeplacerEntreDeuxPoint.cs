@@ -4,25 +4,25 @@ using UnityEngine;
 public class DeplacerEntreDeuxPoint : MonoBehaviour
 {
     public List<Transform> _list;
-    private int _denominateur;
+    private int _indexPoint;
     public float _vitesse;
     void FixedUpdate()
     {
-        if (transform.position != _list[_denominateur].position)
+        if (transform.position != _list[_indexPoint].position)
         {
-            transform.position = Vector3.MoveTowards(transform.position, _list[_denominateur].position, _vitesse * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, _list[_indexPoint].position, _vitesse * Time.deltaTime);
         }
         else
         {
-            ChangerDenominateur();
+            PointSuivant();
         }
     }
-    private void ChangerDenominateur()
+    private void PointSuivant()
     {
-        _denominateur++;
-        if (_list.Count <= _denominateur)
+        _indexPoint++;
+        if (_list.Count <= _indexPoint)
         {
-            _denominateur = 0;
+            _indexPoint = 0;
         }
     }
 }

@@ -14,7 +14,7 @@ public class Intensite : MonoBehaviour
     public bool _upAndDown;
 
     public bool _onOff;
-    private float rand;
+    private float _cible;
     
     // Start is called before the first frame update
     void Start()
@@ -22,15 +22,15 @@ public class Intensite : MonoBehaviour
         _lumiere = gameObject.GetComponent<Light>();
         if (!_onOff)
         {
-            rand = _maximum;
+            _cible = _maximum;
         }
         else if( _onOff)
         {
-            rand = 1;
+            _cible = 1;
         }
         else
         {
-            rand = 0;
+            _cible = 0;
         }
         
     }
@@ -54,43 +54,43 @@ public class Intensite : MonoBehaviour
         {
             if (!_upAndDown && !_onOff)
             {
-                rand = Random.Range(_minimume, _maximum);
+                _cible = Random.Range(_minimume, _maximum);
             }
             yield return new WaitForFixedUpdate();
             bool aEteChanger = false;
-            if (_lumiere.intensity <= rand)
+            if (_lumiere.intensity <= _cible)
             {
-                while (_lumiere.intensity <= rand)
+                while (_lumiere.intensity <= _cible)
                 {
                     _lumiere.intensity += Time.deltaTime * _vitesseFade;
                     yield return new WaitForFixedUpdate();
                 }
                 if (_upAndDown)
                 {
-                    rand = Random.Range(_minimume, rand);
+                    _cible = Random.Range(_minimume, _cible);
                     aEteChanger = !aEteChanger;
                 }
                 else if (_onOff)
                 {
-                    rand = 0;
+                    _cible = 0;
                     aEteChanger = !aEteChanger;
                 }
             }
             else
             {
-                while (rand <= _lumiere.intensity)
+                while (_cible <= _lumiere.intensity)
                 {
                     _lumiere.intensity -= Time.deltaTime * _vitesseFade;
                     yield return new WaitForFixedUpdate();
                 }
                 if (_upAndDown)
                 {
-                    rand = Random.Range(rand, _maximum);
+                    _cible = Random.Range(_cible, _maximum);
                     aEteChanger = !aEteChanger;
                 }
                 else if (_onOff)
                 {
-                    rand = 1;
+                    _cible = 1;
                     aEteChanger = !aEteChanger;
                 }
             }

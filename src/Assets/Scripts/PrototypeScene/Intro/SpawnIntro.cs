@@ -6,7 +6,7 @@ using UnityEngine.AI;
 public class SpawnIntro : MonoBehaviour
 {
     public List<Transform> _list;
-    private int _denominateur;
+    private int _indexPoint;
     public float _vitesse;
     public GameObject _beep;
     Vector3 _posSpawn;
@@ -26,12 +26,12 @@ public class SpawnIntro : MonoBehaviour
         _posSpawn = new Vector3(posX, posY, posZ);
     }
 
-    private void ChangerDenominateur()
+    private void PointSuivant()
     {
-        _denominateur++;
-        if (_list.Count <= _denominateur)
+        _indexPoint++;
+        if (_list.Count <= _indexPoint)
         {
-            _denominateur = 0;
+            _indexPoint = 0;
         }
     }
 
