@@ -137,11 +137,11 @@ public class GestionSalle : MonoBehaviour
         if (lancerSpawn)
         {
             //on instantie les beeps
-            _coSpawn = StartCoroutine(GererInstanc(2, list));
+            _coSpawn = StartCoroutine(GererInstance(2, list));
         }
         
     }
-    public IEnumerator GererInstanc(float delai,List<Transform> list)
+    public IEnumerator GererInstance(float delai,List<Transform> list)
     {
         while (_tempRestant >= 0)
         {
@@ -167,7 +167,7 @@ public class GestionSalle : MonoBehaviour
         _open[_etapeRendu].SetTrigger("Close");
         _source.PlayOneShot(_sonPorte);
         _etapeRendu++;
-        _coSpawn = StartCoroutine(GererInstanc(2, _pos2));
+        _coSpawn = StartCoroutine(GererInstance(2, _pos2));
         foreach (var item in _pos2)
         {
             

@@ -94,7 +94,7 @@ public class EnnemieEtatFlee : EnnemieEtatBase
         }
     }
 
-    public override void OnDestrouyE(EnnemieEtatManager ennemie)
+    public override void OnDestroyE(EnnemieEtatManager ennemie)
     {
         if(ennemie._gest != null)
         {

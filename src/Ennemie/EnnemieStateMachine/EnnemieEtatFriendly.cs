@@ -195,7 +195,7 @@ public class EnnemieEtatFriendly : EnnemieEtatBase
         }
     }
 
-    public override void OnDestrouyE(EnnemieEtatManager ennemie)
+    public override void OnDestroyE(EnnemieEtatManager ennemie)
     {
         if(ennemie._gest != null)
         {

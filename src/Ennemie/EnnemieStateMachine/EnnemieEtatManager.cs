@@ -98,7 +98,7 @@ public class EnnemieEtatManager : MonoBehaviour
 
     public void OnDestroy()
     {
-        etatActuel.OnDestrouyE(this);
+        etatActuel.OnDestroyE(this);
     }
     public void OnResetAnim()
     {

@@ -77,7 +77,7 @@ public class EnnemieEtatMort : EnnemieEtatBase
 
     }
 
-    public override void OnDestrouyE(EnnemieEtatManager ennemie)
+    public override void OnDestroyE(EnnemieEtatManager ennemie)
     {
         if(ennemie._gest != null)
         {

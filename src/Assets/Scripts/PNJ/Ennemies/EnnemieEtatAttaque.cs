@@ -7,7 +7,7 @@ public class EnnemieEtatAttaque : EnnemieEtatBase
 {
     public override void InitEtat(EnnemieEtatManager ennemie)
     {
-        ennemie._co = ennemie.StartCoroutine(CheckSurounding(ennemie));
+        ennemie._co = ennemie.StartCoroutine(CheckSurrounding(ennemie));
         if (ennemie._agent == null)
         {
             ennemie._agent = ennemie.gameObject.AddComponent<NavMeshAgent>();
@@ -152,7 +152,7 @@ public class EnnemieEtatAttaque : EnnemieEtatBase
         }
     }
 
-    IEnumerator CheckSurounding(EnnemieEtatManager ennemie)
+    IEnumerator CheckSurrounding(EnnemieEtatManager ennemie)
     {
         while (ennemie.CheckEtat() == ennemie.attaque)
         {
@@ -165,7 +165,7 @@ public class EnnemieEtatAttaque : EnnemieEtatBase
     {
     }
 
-    public override void OnDestrouyE(EnnemieEtatManager ennemie)
+    public override void OnDestroyE(EnnemieEtatManager ennemie)
     {
         if (ennemie._gest != null)
         {

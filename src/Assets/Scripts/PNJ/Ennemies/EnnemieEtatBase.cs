@@ -8,6 +8,6 @@ public abstract class EnnemieEtatBase
     public abstract void UpdateE(EnnemieEtatManager ennemie);
     public abstract void OnCollisionEnterE(EnnemieEtatManager ennemie, Collision other);
     public abstract void OnAnimatorIKE(EnnemieEtatManager ennemie, int layerIndex);
-    public abstract void OnDestrouyE(EnnemieEtatManager ennemie);
+    public abstract void OnDestroyE(EnnemieEtatManager ennemie);
     public abstract void ResetAttaque(EnnemieEtatManager ennemie);
 }
