@@ -101,7 +101,7 @@ public class GestionHub : MonoBehaviour
             Destroy(go.GetComponent<NavMeshAgent>());
             var ennemieEtat = go.GetComponent<EnnemieEtatManager>();
 
-            ennemieEtat._pos = _spawn.transform;
+            ennemieEtat._pos = _spawn;
 
             ennemieEtat.ChangerEtat(ennemieEtat.mort);
 

@@ -63,7 +63,7 @@ public class EnnemieEtatFlee : EnnemieEtatBase
         }
         else if(ennemie._pos.name == "Sphere") //c'est un leurre
         {
-            ennemie._anim.SetLookAtPosition(ennemie._pos.transform.position);
+            ennemie._anim.SetLookAtPosition(ennemie._pos.position);
         }
         else
         {

@@ -138,7 +138,7 @@ public class FonctionArme : MonoBehaviour
     private void ResetShot()
     {
         allorInvoke = true;
-        transform.localScale = new Vector3(1, 1, 1);
+        transform.localScale = Vector3.one;
         if(_growth != null)
         {
             StopCoroutine(_growth);

@@ -23,8 +23,8 @@ public class OnOff : MonoBehaviour
     void Start()
     {
         _lumiere = gameObject.GetComponent<Light2D>();
-        _col = transform.gameObject.GetComponent<PolygonCollider2D>();
-        _circleCol = transform.gameObject.GetComponent<CircleCollider2D>();
+        _col = GetComponent<PolygonCollider2D>();
+        _circleCol = GetComponent<CircleCollider2D>();
         _estPolygone = _col.isActiveAndEnabled;
         if (_active)
         {

@@ -89,8 +89,8 @@ public class PickUp : MonoBehaviour
             if (_gm.GetComponent<Rigidbody>())
             {
                 _aUnItem = true;
-                _gm.transform.GetComponent<Rigidbody>().isKinematic = true;
-                _gm.transform.GetComponent<Rigidbody>().useGravity = false;
+                _gm.GetComponent<Rigidbody>().isKinematic = true;
+                _gm.GetComponent<Rigidbody>().useGravity = false;
                 _gm.transform.parent = _cam.transform;
                 _collision = _gm.AddComponent<CollisionEnnemie>();
 
@@ -111,7 +111,7 @@ public class PickUp : MonoBehaviour
             Vector3 directionWithoutSpread = _gm.transform.position - transform.position;
             if (_gm.GetComponent<Rigidbody>())
             {
-                Rigidbody rbN = _gm.transform.GetComponent<Rigidbody>();
+                Rigidbody rbN = _gm.GetComponent<Rigidbody>();
                 rbN.isKinematic = false;
                 rbN.useGravity = true;
                 _gm.transform.forward = directionWithoutSpread;

@@ -20,8 +20,7 @@ public class ClickIntro : MonoBehaviour
             {
                 Debug.Log(_cube.transform.gameObject);
                 
-                GameObject _cubeInter = _cube.transform.gameObject;
-                var _cubeRigid = _cube.transform.gameObject.GetComponent<Rigidbody>();
+                var _cubeRigid = _cube.transform.GetComponent<Rigidbody>();
                 _cubeRigid.AddForce(Vector3.forward*10, ForceMode.Impulse);
             }
         }

@@ -57,7 +57,6 @@ public class Intensite : MonoBehaviour
                 _cible = Random.Range(_minimume, _maximum);
             }
             yield return new WaitForFixedUpdate();
-            bool aEteChanger = false;
             if (_lumiere.intensity <= _cible)
             {
                 while (_lumiere.intensity <= _cible)
@@ -68,12 +67,10 @@ public class Intensite : MonoBehaviour
                 if (_upAndDown)
                 {
                     _cible = Random.Range(_minimume, _cible);
-                    aEteChanger = !aEteChanger;
                 }
                 else if (_onOff)
                 {
                     _cible = 0;
-                    aEteChanger = !aEteChanger;
                 }
             }
             else
@@ -86,12 +83,10 @@ public class Intensite : MonoBehaviour
                 if (_upAndDown)
                 {
                     _cible = Random.Range(_cible, _maximum);
-                    aEteChanger = !aEteChanger;
                 }
                 else if (_onOff)
                 {
                     _cible = 1;
-                    aEteChanger = !aEteChanger;
                 }
             }
             yield return new WaitForSeconds(_intervale);

@@ -44,7 +44,7 @@ public class SpawnIntro : MonoBehaviour
             _proie.transform.rotation = _rotating;
             Destroy(_proie.GetComponent<NavMeshAgent>());
             EnnemieEtatManager _proieManager = _proie.GetComponent<EnnemieEtatManager>();
-            _proieManager._pos = transform.transform;
+            _proieManager._pos = transform;
             _proieManager.ChangerEtat(_proieManager.mort);
             yield return new WaitForSeconds(0.3f);
         }
