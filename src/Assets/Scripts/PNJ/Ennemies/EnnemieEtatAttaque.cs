@@ -28,9 +28,9 @@ public class EnnemieEtatAttaque : EnnemieEtatBase
             ennemie._die.Invoke(ennemie.gameObject);
         }
         
-        Vector3 dir1 = dir;
-        dir1.y = 0;
-        Quaternion qlook = Quaternion.LookRotation(dir1);
+        Vector3 directionPlat = dir;
+        directionPlat.y = 0;
+        Quaternion qlook = Quaternion.LookRotation(directionPlat);
         if (dir.magnitude <= 2)
         {
             ennemie._agent.ResetPath();
@@ -60,8 +60,8 @@ public class EnnemieEtatAttaque : EnnemieEtatBase
 
         if (ennemie._pos != null && ennemie._pos.gameObject.GetComponent<EnnemieEtatManager>() != null)
         {
-            EnnemieEtatManager ennemie1 = ennemie._pos.gameObject.GetComponent<EnnemieEtatManager>();
-            if (ennemie1.CheckEtat() == ennemie1.friend && ennemie1._vieActuel <= 0)
+            EnnemieEtatManager ennemieEtat = ennemie._pos.gameObject.GetComponent<EnnemieEtatManager>();
+            if (ennemieEtat.CheckEtat() == ennemieEtat.friend && ennemieEtat._vieActuel <= 0)
             {
                 ennemie._die.Invoke(ennemie.gameObject);
             }
