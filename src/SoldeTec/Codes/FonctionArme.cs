@@ -39,11 +39,11 @@ public class FonctionArme : MonoBehaviour
     {
         _gamepad = new XboxController();
         _gamepad.Enable();
-        _gamepad.PlayerControls.RightTrigger.performed += InputManager;
+        _gamepad.PlayerControls.RightTrigger.performed += TirHandler;
 
         _keyboard = new KeyboardController();
         _keyboard.Enable();
-        _keyboard.PlayerControls.RightMouseButton.performed += InputManager;
+        _keyboard.PlayerControls.RightMouseButton.performed += TirHandler;
     }
 
     private void OnEnable()
@@ -63,15 +63,15 @@ public class FonctionArme : MonoBehaviour
         
     }
 
-    private void InputManager(InputAction.CallbackContext ctx)
+    private void TirHandler(InputAction.CallbackContext ctx)
     {
         MyInput();
     }
     
     void OnDestroy()
     {
-        _gamepad.PlayerControls.RightTrigger.performed -= InputManager;
-        _keyboard.PlayerControls.RightMouseButton.performed -= InputManager;
+        _gamepad.PlayerControls.RightTrigger.performed -= TirHandler;
+        _keyboard.PlayerControls.RightMouseButton.performed -= TirHandler;
     }
 
 
